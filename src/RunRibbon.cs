@@ -1020,6 +1020,16 @@ namespace WelbeLio
             }
         }
 
+        private void insertFieldName(string strFieldTitle, string strDisplayName)
+        {
+            //在当前选择处插入 rich-text content control: 占位文本为字段显示名, 标题为字段标题
+            object objRange = Globals.ThisAddIn.Application.Selection.Range;
+            Microsoft.Office.Interop.Word.ContentControl control = Globals.ThisAddIn.Application.ActiveDocument.ContentControls.Add(
+                WdContentControlType.wdContentControlRichText, ref objRange);
+            control.Title = strFieldTitle;
+            control.SetPlaceholderText(Text: strDisplayName);
+        }
+
         private void newLocalTemplateHandler()
         {
             string strInfo;
