@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Office.Tools.Ribbon;
+using Portal;
+using Xunit;
+using Word = Microsoft.Office.Interop.Word;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace WelbeLio.Tests
+{
+    // Starts the stand-in portal in this process, runs every test on one WinForms thread, and answers
+    // the modal dialogs from a timer that finds them in Application.OpenForms.
+    public class Harness
+    {
+        public static readonly PortalServer Portal;
+        private static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+
+        static Harness()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Portal = new PortalServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json"));
+            Portal.Start(port);
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+
+            string runDir = Path.Combine(Path.GetTempPath(), "welbelio-tests-" + port);
+            Directory.CreateDirectory(runDir);
+            Directory.SetCurrentDirectory(runDir);
+            new Thread(() => { foreach (Action action in work.GetConsumingEnumerable()) action(); }) { IsBackground = true }.Start();
+        }
+
+        public static void Run(Action<Harness> test)
+        {
+            Exception failure = null;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                work.Add(() =>
+                {
+                    try
+                    {
+                        Harness h = new Harness();
+                        try { test(h); }
+                        finally { h.timer.Dispose(); }
+                    }
+                    catch (Exception ex) { failure = ex; }
+                    done.Set();
+                });
+                done.Wait();
+            }
+            if (failure != null) throw new Exception(failure.Message, failure);
+        }
+
+        public readonly Word.Application Word = new Word.Application();
+        public readonly RunRibbon Ribbon;
+        public readonly List<string> Messages = new List<string>();
+        private readonly Queue<Action<Form>> answers = new Queue<Action<Form>>();
+        private readonly List<string> unexpected = new List<string>();
+        private readonly HashSet<Form> busy = new HashSet<Form>();
+        private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+
+        private Harness()
+        {
+            Portal.Reset();
+            // a fresh start of the add-in: its static state as a new process has it
+            foreach (Type type in new[] { typeof(CurrentUserCompanySelection), typeof(UserAccessList), typeof(UserTemplateInfo) })
+                foreach (PropertyInfo p in type.GetProperties(BindingFlags.Public | BindingFlags.Static))
+                    p.SetValue(null, p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : null);
+
+            Ribbon = (RunRibbon)new ThisAddIn(Word).CreateRibbonObjects().Single();
+            Ribbon.PerformLoad();
+            timer.Tick += (s, e) => AnswerOpenForm();
+            timer.Start();
+        }
+
+        public Word.Document Doc => Word.ActiveDocument;
+
+        public List<string[]> Fields => Doc.ContentControls.Cast<Word.ContentControl>()
+            .Select(c => new[] { c.PlaceholderText.Value, c.Title, c.Range.Text }).ToList();
+
+        // Queues the answer to the next dialog; a message box is answered by itself and its text kept.
+        public Harness Then(Action<Form> answer)
+        {
+            answers.Enqueue(answer);
+            return this;
+        }
+
+        public Harness Then(params object[] namesAndValues)
+        {
+            return Then(f =>
+            {
+                for (int i = 0; i < namesAndValues.Length; i += 2) Set(f, (string)namesAndValues[i], namesAndValues[i + 1]);
+            });
+        }
+
+        public static void Set(Form form, string name, object value)
+        {
+            Control c = form.Controls.Find(name, true).Single();
+            if (c is Button b) b.PerformClick();
+            else if (c is RadioButton r) r.Checked = true;
+            else if (c is ListBox lb) lb.SelectedIndex = lb.Items.IndexOf(value);
+            else if (c is ComboBox cb) cb.SelectedIndex = cb.Items.IndexOf(value);
+            else c.Text = (string)value;
+        }
+
+        public void Click(RibbonButton button)
+        {
+            button.PerformClick();
+            Assert.Empty(unexpected);
+            Assert.True(answers.Count == 0, answers.Count + " expected dialog(s) did not open");
+        }
+
+        public void WaitUntil(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < end, "timed out");
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        public void Login(string account = "zhangsan", string password = "zs123456")
+        {
+            Then("txt_account", account, "txt_password", password, "btn_login", null);
+            Click(Ribbon.btnLogin);
+        }
+
+        private void AnswerOpenForm()
+        {
+            Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+            if (form == null || busy.Contains(form)) return;
+            busy.Add(form);
+            FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            Action<Form> answer;
+            if (text != null)
+            {
+                Messages.Add((string)text.GetValue(form));
+                answer = f => f.Close();
+            }
+            else if (answers.Count > 0) answer = answers.Dequeue();
+            else
+            {
+                unexpected.Add(form.Name);
+                answer = f => f.Close();
+            }
+            form.BeginInvoke((Action)(() => { answer(form); busy.Remove(form); }));
+        }
+    }
+}
