@@ -6,9 +6,11 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Office.Tools.Ribbon;
+using Newtonsoft.Json.Linq;
 using Portal;
 using Xunit;
 using Word = Microsoft.Office.Interop.Word;
@@ -136,6 +138,44 @@ namespace WelbeLio.Tests
             Then("txt_account", account, "txt_password", password, "btn_login", null);
             Click(Ribbon.btnLogin);
         }
+
+        public void NewTemplateWithField()
+        {
+            Then("rdo_new_local", null, "btn_confirm", null);
+            Click(Ribbon.btnTemplateMake);
+            AddField("【法定代表人】");
+        }
+
+        public void AddField(string displayName)
+        {
+            Then("lst_field", displayName, "btn_confirm", null);
+            Click(Ribbon.btnTemplateMake);
+        }
+
+        public void OpenPortalTemplate()
+        {
+            Then("rdo_open_remote", null, "btn_confirm", null).Then("lst_template", "营业执照信息", "btn_confirm", null);
+            Click(Ribbon.btnTemplateMake);
+            WaitUntil(() => Word.Documents.Count == 1);
+        }
+
+        public void ViewDocument(string name = "营业执照信息")
+        {
+            Then("lst_template", name, "btn_confirm", null);
+            Click(Ribbon.btnViewCompanyData);
+            // the document is downloaded and filled on a thread of its own; the buttons are set right after
+            WaitUntil(() => Word.Documents.Count == 1 && Fields.Any(f => f[2] != ""));
+            Thread.Sleep(300);
+        }
+
+        public void Type(string placeholder, string text)
+        {
+            Doc.ContentControls.Cast<Word.ContentControl>().Single(c => c.PlaceholderText.Value == placeholder).Range.Text = text;
+        }
+
+        public static JToken Template(string name) => Portal.Data["templates"].SingleOrDefault(t => (string)t["muban_name"] == name);
+
+        public static string StoredFile(string name) => Encoding.UTF8.GetString(Portal.Files["/aliyun/word_muban/" + (string)Template(name)["muban_url"]]);
 
         private void AnswerOpenForm()
         {

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -28,6 +29,180 @@ namespace WelbeLio.Tests
             Assert.Equal("公司: 杭州甲科技有限公司", h.Ribbon.labelCurrentCompanyName.Label);
             Assert.True(h.Ribbon.btnCompanySelection.Enabled && h.Ribbon.btnTemplateMake.Enabled && h.Ribbon.btnViewCompanyData.Enabled);
             Assert.False(h.Ribbon.btnTemplateUpload.Enabled || h.Ribbon.btnSaveCompanyData.Enabled);
+        });
+    
+        [Fact]
+        public void J03_Logout() => Harness.Run(h =>
+        {
+            h.Login();
+            h.Click(h.Ribbon.btnLogin);
+            Assert.Equal("登录", h.Ribbon.btnLogin.Label);
+            Assert.Equal("用户: 未登录", h.Ribbon.labelCurrentUser.Label);
+            Assert.Equal("公司: 未选择", h.Ribbon.labelCurrentCompanyName.Label);
+            Assert.False(h.Ribbon.btnCompanySelection.Enabled || h.Ribbon.btnTemplateMake.Enabled || h.Ribbon.btnViewCompanyData.Enabled);
+        });
+
+        [Fact]
+        public void J04_ChooseAnotherCompany() => Harness.Run(h =>
+        {
+            h.Login();
+            h.Then("cmb_company", "杭州乙贸易有限公司", "btn_confirm", null);
+            h.Click(h.Ribbon.btnCompanySelection);
+            Assert.Equal("公司: 杭州乙贸易有限公司", h.Ribbon.labelCurrentCompanyName.Label);
+            Assert.False(h.Ribbon.btnTemplateMake.Enabled);
+            Assert.True(h.Ribbon.btnViewCompanyData.Enabled);
+        });
+
+        [Fact]
+        public void J05_MakeNewBlankTemplate() => Harness.Run(h =>
+        {
+            h.Login();
+            h.Then("rdo_new_local", null, "btn_confirm", null);
+            h.Click(h.Ribbon.btnTemplateMake);
+            Assert.Equal(1, h.Word.Documents.Count);
+            Assert.Empty(h.Fields);
+            Assert.Equal("添加字段", h.Ribbon.btnTemplateMake.Label);
+            Assert.True(h.Ribbon.btnTemplateUpload.Enabled);
+        });
+
+        [Fact]
+        public void J06_OpenLocalTemplate() => Harness.Run(h =>
+        {
+            string path = Path.GetFullPath("本地.docx");
+            File.WriteAllText(path, "【公司名称】\tgsmc\t\n");
+            h.Login();
+            h.Then("rdo_open_local", null, "btn_confirm", null).Then("txt_path", path, "btn_confirm", null);
+            h.Click(h.Ribbon.btnTemplateMake);
+            Assert.Equal(path, h.Doc.FullName);
+            Assert.Equal("【公司名称】", h.Fields.Single()[0]);
+            Assert.Equal("模板: 本地.docx", h.Ribbon.labelCurrentTemplateName.Label);
+        });
+
+        [Fact]
+        public void J07_OpenPortalTemplate() => Harness.Run(h =>
+        {
+            h.Login();
+            h.OpenPortalTemplate();
+            Assert.Equal(new[] { "【公司名称】", "【社会信用代码】" }, h.Fields.Select(f => f[0]));
+            Assert.Equal("模板: 营业执照信息", h.Ribbon.labelCurrentTemplateName.Label);
+            Assert.Equal("添加字段", h.Ribbon.btnTemplateMake.Label);
+        });
+
+        [Fact]
+        public void J08_AddFieldToOpenTemplate() => Harness.Run(h =>
+        {
+            h.Login();
+            h.NewTemplateWithField();
+            Assert.Equal(new[] { "【法定代表人】", "fddbr", "" }, h.Fields.Single());
+        });
+
+        [Fact]
+        public void J09_UploadNewTemplate() => Harness.Run(h =>
+        {
+            h.Login();
+            h.NewTemplateWithField();
+            h.Then("txt_name", "股东信息", "btn_confirm", null);
+            h.Click(h.Ribbon.btnTemplateUpload);
+            Assert.Equal(new[] { "上传成功！" }, h.Messages);
+            Assert.Equal("【法定代表人】\tfddbr\t\n", Harness.StoredFile("股东信息"));
+            Assert.Equal(0, h.Word.Documents.Count);
+            Assert.Equal("制作模板", h.Ribbon.btnTemplateMake.Label);
+        });
+
+        [Fact]
+        public void J10_UploadOpenedLocalTemplate() => Harness.Run(h =>
+        {
+            string path = Path.GetFullPath("本地.docx");
+            File.WriteAllText(path, "【公司名称】\tgsmc\t\n");
+            h.Login();
+            h.Then("rdo_open_local", null, "btn_confirm", null).Then("txt_path", path, "btn_confirm", null);
+            h.Click(h.Ribbon.btnTemplateMake);
+            h.AddField("【法定代表人】");
+            h.Then("txt_name", "本地模板", "btn_confirm", null);
+            h.Click(h.Ribbon.btnTemplateUpload);
+            Assert.Equal(new[] { "上传成功！" }, h.Messages);
+            Assert.Equal("【公司名称】\tgsmc\t\n【法定代表人】\tfddbr\t\n", Harness.StoredFile("本地模板"));
+            Assert.Equal(Harness.StoredFile("本地模板"), File.ReadAllText(path));
+        });
+
+        [Fact]
+        public void J11_UploadOpenedPortalTemplateReplacesIt() => Harness.Run(h =>
+        {
+            h.Login();
+            h.OpenPortalTemplate();
+            string downloaded = h.Doc.FullName;
+            h.AddField("【法定代表人】");
+            h.Click(h.Ribbon.btnTemplateUpload);
+            Assert.Equal(new[] { "上传成功！" }, h.Messages);
+            Assert.Equal("【公司名称】\tgsmc\t\n【社会信用代码】\tshxydm\t\n【法定代表人】\tfddbr\t\n", Harness.StoredFile("营业执照信息"));
+            Assert.False(File.Exists(downloaded));
+        });
+
+        [Fact]
+        public void J12_ViewCompanyDataFillsDocument() => Harness.Run(h =>
+        {
+            h.Login();
+            h.ViewDocument();
+            Assert.Equal(new[] { "杭州甲科技有限公司", "91330100MA27XY0001" }, h.Fields.Select(f => f[2]));
+            Assert.Equal("文档: 营业执照信息", h.Ribbon.labelCurrentTemplateName.Label);
+            Assert.True(h.Ribbon.btnSaveCompanyData.Enabled);
+        });
+
+        [Fact]
+        public void J13_SaveCompanyData() => Harness.Run(h =>
+        {
+            h.Login();
+            h.ViewDocument();
+            h.Type("【社会信用代码】", "91330100MA27XY0009");
+            h.Click(h.Ribbon.btnSaveCompanyData);
+            Assert.Equal(new[] { "保存成功" }, h.Messages);
+            Assert.Equal("91330100MA27XY0009", (string)Harness.Portal.Data["field_values"]["1"]["社会信用代码"]);
+            Assert.Equal(0, h.Word.Documents.Count);
+            Assert.False(h.Ribbon.btnSaveCompanyData.Enabled);
+        });
+
+        [Fact]
+        public void J14_Help() => Harness.Run(h =>
+        {
+            string help = null;
+            h.Then(f => { help = f.Controls.Find("lbl_help", true)[0].Text; Harness.Set(f, "btn_close", null); });
+            h.Click(h.Ribbon.btnHelp);
+            Assert.Contains("制作模板", help);
+        });
+
+        [Fact]
+        public void J15_SwitchingAwayAsksFirst() => Harness.Run(h =>
+        {
+            h.Login();
+            h.OpenPortalTemplate();
+            string downloaded = h.Doc.FullName;
+            h.Then("btn_cancel", null);
+            h.Click(h.Ribbon.btnCompanySelection);
+            Assert.Equal(1, h.Word.Documents.Count);
+
+            h.Then("btn_no", null).Then("btn_cancel", null);
+            h.Click(h.Ribbon.btnCompanySelection);
+            Assert.Equal(0, h.Word.Documents.Count);
+            Assert.False(File.Exists(downloaded));
+            Assert.Equal("制作模板", h.Ribbon.btnTemplateMake.Label);
+
+            h.ViewDocument();
+            h.Type("【公司名称】", "杭州甲科技股份有限公司");
+            h.Then("btn_yes", null).Then("btn_cancel", null);
+            h.Click(h.Ribbon.btnViewCompanyData);
+            Assert.Equal(new[] { "保存成功" }, h.Messages);
+            Assert.Equal("杭州甲科技股份有限公司", (string)Harness.Portal.Data["field_values"]["1"]["公司名称"]);
+            Assert.Equal(0, h.Word.Documents.Count);
+        });
+
+        [Fact]
+        public void J16_ConnectorsWithoutRibbonCaller() => Harness.Run(h =>
+        {
+            string path = Path.GetFullPath("校验.docx");
+            File.WriteAllText(path, "【法定代表人】\tfddbr\t\n");
+            Assert.True(new TemplateValidateConnector().ValidateTemplate(path));
+            Assert.Equal(File.ReadAllBytes(path), Harness.Portal.Files["/aliyun/word_muban/校验.docx"]);
+            Assert.True(new TemplateGetByIdConnector().TemplateGetById());
         });
     }
 }

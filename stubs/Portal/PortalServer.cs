@@ -231,7 +231,7 @@ namespace Portal
                         JToken template = Data["templates"].FirstOrDefault(t => (string)t["id"] == (string)q["id"]);
                         if (template == null)
                         {
-                            return Reply(0, "模板不存在", new JArray());
+                            return Reply(0, "模板不存在", null);
                         }
                         return Reply(1, "查询成功", FieldsIn((string)template["muban_url"]));
                     }
