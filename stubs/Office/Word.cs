@@ -60,7 +60,7 @@ namespace Microsoft.Office.Interop.Word
         public string Value { get; set; }
     }
 
-    public class Documents : IEnumerable
+    public class Documents
     {
         internal readonly List<Document> open = new List<Document>();
         private int blankCount;
@@ -94,11 +94,6 @@ namespace Microsoft.Office.Interop.Word
             Document doc = new Document(this, "Document" + (++blankCount));
             lock (open) { open.Add(doc); }
             return doc;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            lock (open) { return open.ToList().GetEnumerator(); }
         }
     }
 
