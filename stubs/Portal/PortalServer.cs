@@ -148,6 +148,7 @@ namespace Portal
                         string userId = (string)user["user_id"];
                         List<JObject> companies = Data["memberships"].Where(m => (string)m["user_id"] == userId)
                             .Select(m => CompanyOf(userId, (string)m["company_id"])).ToList();
+                        // msg is a number here: LoginConnector's answer binds it as int
                         return Reply(1, 1, new JObject
                         {
                             ["allCompany"] = new JArray(companies),
