@@ -152,6 +152,7 @@ namespace WelbeLio
                 // Begin to handle the response from the server.
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 String responseContent = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                response.Close();
 
                 ResponseObject myDeserializedClass = JsonConvert.DeserializeObject<ResponseObject>(responseContent);
                 getCurrentCompanyPermission(myDeserializedClass);
@@ -160,8 +161,9 @@ namespace WelbeLio
                 __utils.outputDebug("-> ChangeCompany Request: end");
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                __utils.outputDebug("-> ChangeCompany Request: " + ex.Message);
                 return false;
             }
         }

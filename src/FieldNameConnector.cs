@@ -99,9 +99,13 @@ namespace WelbeLio
                 // Begin to handle the response from the server.
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 String responseContent = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                response.Close();
 
                 // Parse the response
                 ResponseObject myDeserializedClass = JsonConvert.DeserializeObject<ResponseObject>(responseContent);
+                fieldTitleList.Clear();
+                fieldNameList.Clear();
+                fieldDisplayNameList.Clear();
                 foreach (List list in myDeserializedClass.data.list)
                 {
                     fieldTitleList.Add(list.field_title);

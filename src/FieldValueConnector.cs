@@ -97,6 +97,7 @@ namespace WelbeLio
                 // Begin to handle the response from the server.
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 String responseContent = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                response.Close();
 
                 RootObject responseObjects = JsonConvert.DeserializeObject<RootObject>(responseContent);
 
@@ -127,8 +128,9 @@ namespace WelbeLio
                 return fieldValueList;
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show(ex.Message, "系统错误");
                 return null;
             }
         }

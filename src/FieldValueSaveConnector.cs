@@ -103,10 +103,11 @@ namespace WelbeLio
                 // Begin to handle the response from the server.
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 String responseContent = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                response.Close();
 
-                JsonConvert.DeserializeObject<RootObject>(responseContent);
+                RootObject responseObjects = JsonConvert.DeserializeObject<RootObject>(responseContent);
                 __utils.outputDebug("-> SaveFieldValues Request: end");
-                return true;
+                return (responseObjects.status == 1);
             }
             catch (Exception ex)
             {

@@ -36,7 +36,7 @@ namespace WelbeLio
                 UserAccessList.template_upload_enabled = false;
                 UserAccessList.view_company_data_enabled = false;
                 UserAccessList.save_company_data_enabled = false;
-                return true;
+                return false;
             }
             UserAccessList.template_make_enabled = false;
             UserAccessList.template_upload_enabled = false;
@@ -163,6 +163,7 @@ namespace WelbeLio
                     StreamReader reader = new StreamReader(dataStream);
                     // Read the content.  
                     string responseFromServer = reader.ReadToEnd();
+                    response.Close();
                     if (responseFromServer.IndexOf("密码错误") >= 0)
                     {
                         rspErrorString = "密码错误!";

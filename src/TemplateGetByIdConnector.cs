@@ -170,6 +170,7 @@ namespace WelbeLio
                 StreamReader reader = new StreamReader(dataStream_1);
                 // Read the content.  
                 string responseFromServer = reader.ReadToEnd();
+                response.Close();
                 RootObject templateInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObject>(responseFromServer);
                 int FieldCount = templateInfo.data.Count;
                 List<string> FieldNames = new List<string>(FieldCount);

@@ -138,17 +138,30 @@ namespace WelbeLio
                 StreamReader reader = new StreamReader(dataStream_1);
                 // Read the content.  
                 responseFromServer = reader.ReadToEnd();
+                response.Close();
                 ResponseObject templateInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<ResponseObject>(responseFromServer);
                 if (templateInfo.msg == "查询成功")
                 {
                     getAllTemplateNameAndUrl(templateInfo);
+                }
+                else
+                {
+                    __utils.outputDebug("-> queryTemplateNames Request: end");
+                    return false;
                 }
                 __utils.outputDebug("-> queryTemplateNames Request: end");
                 return true;
             }
             catch (Exception)
             {
-                NoTemplateResponseObject templateInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<NoTemplateResponseObject>(responseFromServer);
+                NoTemplateResponseObject templateInfo = null;
+                try
+                {
+                    templateInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<NoTemplateResponseObject>(responseFromServer);
+                }
+                catch (Exception)
+                {
+                }
                 if (templateInfo == null || templateInfo.data == null)
                 {
                     __utils.outputDebug("-> queryTemplateNames Request: end");

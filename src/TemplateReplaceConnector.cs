@@ -90,6 +90,7 @@ namespace WelbeLio
                 catch (Exception ex)
                 {
                     Console.WriteLine("Put object failed, {0}", ex.Message);
+                    throw;
                 }
                 
                 // Done the uploading.
@@ -127,6 +128,7 @@ namespace WelbeLio
                 // Begin to handle the response from the server.
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 String responseContent = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                response.Close();
 
                 RootObject responseObjects = JsonConvert.DeserializeObject<RootObject>(responseContent);
 

@@ -97,6 +97,7 @@ namespace WelbeLio
                         catch (Exception ex)
                         {
                             Console.WriteLine("Put object failed, {0}", ex.Message);
+                            throw;
                         }
                     }
 
@@ -140,6 +141,7 @@ namespace WelbeLio
                     StreamReader reader = new StreamReader(dataStream_1);
                     // Read the content.  
                     string responseFromServer = reader.ReadToEnd();
+                    response.Close();
                     if (responseFromServer.IndexOf("模板名称已存在") >= 0)
                     {
                         this.rspErrorString = "模板名称已存在";

@@ -81,6 +81,7 @@ namespace WelbeLio
                             catch (Exception ex)
                             {
                                 Console.WriteLine("Put object failed, {0}", ex.Message);
+                                return false;
                             }
                         }
                     }
@@ -119,7 +120,12 @@ namespace WelbeLio
                     StreamReader reader = new StreamReader(dataStream_1);
                     // Read the content.  
                     string responseFromServer = reader.ReadToEnd();
+                    response.Close();
                     RootObject templateInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObject>(responseFromServer);
+                    if (templateInfo.status != 1)
+                    {
+                        return false;
+                    }
                     int FieldCount = templateInfo.data.Count;
                     List<string> FieldNames = new List<string>(FieldCount);
                     foreach (var field in templateInfo.data)
