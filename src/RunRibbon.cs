@@ -281,6 +281,11 @@ namespace WelbeLio
             {
                 doc = Globals.ThisAddIn.Application.ActiveDocument;
             }
+            else
+            {
+                MessageBox.Show("无可用模板!");
+                return;
+            }
 
             //note: 下载的模板虽然是在客户机产生的,但上传时,仍上传到服务上
             //note: 由于OSS是客户端直传到服务上, 故,此处为上传到服务器
@@ -333,6 +338,7 @@ namespace WelbeLio
             f.StartPosition = FormStartPosition.CenterParent;
             if (f.ShowDialog() == DialogResult.OK)
             {
+                bool bDelete = true;
                 try
                 {
                     TemplateSaveConnector connector = new TemplateSaveConnector();
@@ -357,20 +363,30 @@ namespace WelbeLio
                                 else
                                 {
                                     MessageBox.Show("上传失败！");
+                                    bDelete = false;
                                 }
                             }
                         }
+                        else
+                        {
+                            MessageBox.Show("上传失败！");
+                            bDelete = false;
+                        }
                     }
                 }
-                catch (System.Exception) 
+                catch (System.Exception ex) 
                 {
-                
+                    MessageBox.Show(ex.Message, "ERROR");
+                    bDelete = false;
                 }
 
-                //note: 上传后, 删除本地的对应的文件
-                strInfo = string.Format("closeCurrentDocumentWithoutSave: DO delete file {0}", strFilePath);
-                __utils.outputDebug(strInfo);
-                System.IO.File.Delete(strFilePath);
+                //note: 上传后, 删除本地的对应的文件; 上传失败则保留
+                if (bDelete)
+                {
+                    strInfo = string.Format("closeCurrentDocumentWithoutSave: DO delete file {0}", strFilePath);
+                    __utils.outputDebug(strInfo);
+                    System.IO.File.Delete(strFilePath);
+                }
             }
         }
 
@@ -427,11 +443,15 @@ namespace WelbeLio
                                 }
                             }
                         }
+                        else
+                        {
+                            MessageBox.Show("上传失败！");
+                        }
                     }
                 }
-                catch (System.Exception)
+                catch (System.Exception ex)
                 {
-
+                    MessageBox.Show(ex.Message, "ERROR");
                 }
             }
         }
@@ -486,6 +506,7 @@ namespace WelbeLio
             //note: 上传后,会将服务器上对应的模板直接覆盖
             //note: 由于OSS客户端直接到服务器,故,本处是直接到服务器上
             //note: 后,本地的文件要DELETE
+            bool bDelete = true;
             try
             {
                 TemplateReplaceConnector replaceConnector = new TemplateReplaceConnector();
@@ -497,14 +518,20 @@ namespace WelbeLio
                 else
                 {
                     MessageBox.Show("上传失败！");
+                    bDelete = false;
                 }
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {       
+                MessageBox.Show(ex.Message, "ERROR");
+                bDelete = false;
             }
             
-            //note: 上传后, 删除本地的对应的文件
-            System.IO.File.Delete(strFilePath);
+            //note: 上传后, 删除本地的对应的文件; 上传失败则保留
+            if (bDelete && strFilePath != "")
+            {
+                System.IO.File.Delete(strFilePath);
+            }
         }
 
         private void saveCompanyDataHandler()
@@ -538,6 +565,10 @@ namespace WelbeLio
             FieldValueConnector fieldValueConnector = new FieldValueConnector();
             uint uCompanyId = (uint)Int32.Parse(CurrentUserCompanySelection.company_id_selected);
             fieldValueList = fieldValueConnector.QueryFieldValues(uCompanyId, fieldNameList);
+            if (fieldValueList == null)
+            {
+                return;
+            }
 
             //save document
             Microsoft.Office.Interop.Word.Document doc = Globals.ThisAddIn.Application.ActiveDocument;
@@ -570,6 +601,11 @@ namespace WelbeLio
             if (ret)
             {
                 MessageBox.Show("保存成功");
+            }
+            else
+            {
+                MessageBox.Show("保存失败");
+                return;
             }
 
             //third, close the document, and delete this file
@@ -1083,6 +1119,11 @@ namespace WelbeLio
             if (dlgRslt == DialogResult.Yes)
             {
                 saveCompanyDataHandler();
+                if (curLocalFilePathOfRemoteDocument != "")
+                {
+                    //保存失败, 文档保持打开
+                    return false;
+                }
                 curLocalFilePathOfRemoteDocument = "";
             }
             else if (dlgRslt == DialogResult.No)
