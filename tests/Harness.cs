@@ -24,17 +24,36 @@ namespace WelbeLio.Tests
     public class Harness
     {
         public static readonly PortalServer Portal;
+        // the URLs the add-in asked for; a test may send those holding Broken to another gateway
+        public static readonly List<string> Asked = new List<string>();
+        public static readonly Uri Unreachable = new Uri("http://127.0.0.1:1");
+        public static readonly Uri ErrorPage;
+        private static string broken;
+        private static Uri brokenGateway;
         private static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
 
         static Harness()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = FreePort();
             Portal = new PortalServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json"));
             Portal.Start(port);
-            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+            WebRequest.DefaultWebProxy = new Proxy(new Uri("http://127.0.0.1:" + port));
+
+            // a gateway that answers every request with an HTML page
+            HttpListener page = new HttpListener();
+            ErrorPage = new Uri("http://127.0.0.1:" + FreePort());
+            page.Prefixes.Add("http://*:" + ErrorPage.Port + "/");
+            page.Start();
+            new Thread(() =>
+            {
+                byte[] html = Encoding.UTF8.GetBytes("<html><body>502 Bad Gateway</body></html>");
+                while (true)
+                {
+                    HttpListenerContext c = page.GetContext();
+                    c.Response.OutputStream.Write(html, 0, html.Length);
+                    c.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
 
             string runDir = Path.Combine(Path.GetTempPath(), "welbelio-tests-" + port);
             Directory.CreateDirectory(runDir);
@@ -63,6 +82,36 @@ namespace WelbeLio.Tests
             if (failure != null) throw new Exception(failure.Message, failure);
         }
 
+        private static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        private class Proxy : IWebProxy
+        {
+            private readonly Uri portal;
+            public Proxy(Uri portal) { this.portal = portal; }
+            public ICredentials Credentials { get; set; }
+            public bool IsBypassed(Uri host) => false;
+
+            public Uri GetProxy(Uri destination)
+            {
+                lock (Asked) Asked.Add(destination.AbsoluteUri);
+                return broken != null && destination.AbsoluteUri.Contains(broken) ? brokenGateway : portal;
+            }
+        }
+
+        // Sends the requests whose URL holds part to gateway; Break(null, null) mends it.
+        public void Break(string part, Uri gateway)
+        {
+            broken = part;
+            brokenGateway = gateway;
+        }
+
         public readonly Word.Application Word = new Word.Application();
         public readonly RunRibbon Ribbon;
         public readonly List<string> Messages = new List<string>();
@@ -74,6 +123,8 @@ namespace WelbeLio.Tests
         private Harness()
         {
             Portal.Reset();
+            Break(null, null);
+            lock (Asked) Asked.Clear();
             // a fresh start of the add-in: its static state as a new process has it
             foreach (Type type in new[] { typeof(CurrentUserCompanySelection), typeof(UserAccessList), typeof(UserTemplateInfo) })
                 foreach (PropertyInfo p in type.GetProperties(BindingFlags.Public | BindingFlags.Static))

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -82,10 +83,20 @@ namespace WelbeLio.Tests
         public void J07_OpenPortalTemplate() => Harness.Run(h =>
         {
             h.Login();
+            h.Break("WordMuban/Index", Harness.ErrorPage);
+            h.Then("rdo_open_remote", null, "btn_confirm", null);
+            h.Click(h.Ribbon.btnTemplateMake);
+            Assert.Equal(new[] { "无可用模板!" }, h.Messages);
+
+            h.Break(null, null);
             h.OpenPortalTemplate();
             Assert.Equal(new[] { "【公司名称】", "【社会信用代码】" }, h.Fields.Select(f => f[0]));
             Assert.Equal("模板: 营业执照信息", h.Ribbon.labelCurrentTemplateName.Label);
             Assert.Equal("添加字段", h.Ribbon.btnTemplateMake.Label);
+
+            // a refused query is no success, and the templates of the last one are not offered again
+            Harness.Portal.Data["keys"]["YOUR_API_KEY"] = "rotated";
+            Assert.False(new TemplateQueryConnector().queryTemplateNames());
         });
 
         [Fact]
@@ -107,6 +118,16 @@ namespace WelbeLio.Tests
             Assert.Equal("【法定代表人】\tfddbr\t\n", Harness.StoredFile("股东信息"));
             Assert.Equal(0, h.Word.Documents.Count);
             Assert.Equal("制作模板", h.Ribbon.btnTemplateMake.Label);
+
+            // storage down: no record of the template, and its only copy stays
+            h.NewTemplateWithField();
+            h.Break("templatebucket.", Harness.Unreachable);
+            string[] before = Directory.GetFiles(".");
+            h.Then("txt_name", "董事信息", "btn_confirm", null);
+            h.Click(h.Ribbon.btnTemplateUpload);
+            Assert.Equal("上传失败！", h.Messages.Last());
+            Assert.Null(Harness.Template("董事信息"));
+            Assert.Equal("【法定代表人】\tfddbr\t\n", File.ReadAllText(Directory.GetFiles(".").Except(before).Single()));
         });
 
         [Fact]
@@ -129,6 +150,18 @@ namespace WelbeLio.Tests
         public void J11_UploadOpenedPortalTemplateReplacesIt() => Harness.Run(h =>
         {
             h.Login();
+            // storage down: the portal's template is kept, and so is the edited copy
+            h.OpenPortalTemplate();
+            string kept = h.Doc.FullName;
+            h.AddField("【法定代表人】");
+            h.Break("template-bucket.", Harness.Unreachable);
+            h.Click(h.Ribbon.btnTemplateUpload);
+            Assert.Equal("上传失败！", h.Messages.Last());
+            Assert.Equal("seed-license.docx", (string)Harness.Template("营业执照信息")["muban_url"]);
+            Assert.Contains("【法定代表人】", File.ReadAllText(kept));
+            h.Messages.Clear();
+
+            h.Break(null, null);
             h.OpenPortalTemplate();
             string downloaded = h.Doc.FullName;
             h.AddField("【法定代表人】");
@@ -154,11 +187,26 @@ namespace WelbeLio.Tests
             h.Login();
             h.ViewDocument();
             h.Type("【社会信用代码】", "91330100MA27XY0009");
+            // the values or the save fail: the edited document stays open
+            h.Break("WordField/getFieldValue", Harness.Unreachable);
+            h.Click(h.Ribbon.btnSaveCompanyData);
+            Assert.Equal(1, h.Word.Documents.Count);
+            h.Break("WordField/save", Harness.Unreachable);
+            h.Click(h.Ribbon.btnSaveCompanyData);
+            Assert.Equal("保存失败", h.Messages.Last());
+            Assert.Equal("91330100MA27XY0009", h.Fields[1][2]);
+            Assert.True(File.Exists(h.Doc.FullName));
+            h.Messages.Clear();
+
+            h.Break(null, null);
             h.Click(h.Ribbon.btnSaveCompanyData);
             Assert.Equal(new[] { "保存成功" }, h.Messages);
             Assert.Equal("91330100MA27XY0009", (string)Harness.Portal.Data["field_values"]["1"]["社会信用代码"]);
             Assert.Equal(0, h.Word.Documents.Count);
             Assert.False(h.Ribbon.btnSaveCompanyData.Enabled);
+
+            Harness.Portal.Data["keys"]["YOUR_APP_KEY"] = "rotated";
+            Assert.False(new FieldValueSaveConnector().SaveFieldValues(1, new List<string> { "公司名称" }, new List<string> { "杭州甲" }));
         });
 
         [Fact]
@@ -188,6 +236,15 @@ namespace WelbeLio.Tests
 
             h.ViewDocument();
             h.Type("【公司名称】", "杭州甲科技股份有限公司");
+            // a save that fails stops the switch
+            h.Break("WordField/save", Harness.Unreachable);
+            h.Then("btn_yes", null);
+            h.Click(h.Ribbon.btnViewCompanyData);
+            Assert.Equal("保存失败", h.Messages.Last());
+            Assert.Equal(1, h.Word.Documents.Count);
+            h.Messages.Clear();
+
+            h.Break(null, null);
             h.Then("btn_yes", null).Then("btn_cancel", null);
             h.Click(h.Ribbon.btnViewCompanyData);
             Assert.Equal(new[] { "保存成功" }, h.Messages);
@@ -203,6 +260,10 @@ namespace WelbeLio.Tests
             Assert.True(new TemplateValidateConnector().ValidateTemplate(path));
             Assert.Equal(File.ReadAllBytes(path), Harness.Portal.Files["/aliyun/word_muban/校验.docx"]);
             Assert.True(new TemplateGetByIdConnector().TemplateGetById());
+
+            Assert.False(new TemplateValidateConnector().ValidateTemplate(Path.GetFullPath("缺失.docx")));
+            Harness.Portal.Data["keys"]["YOUR_API_KEY"] = "rotated";
+            Assert.False(new TemplateValidateConnector().ValidateTemplate(path));
         });
     }
 }
