@@ -132,7 +132,7 @@ namespace WelbeLio
             __utils.outputDebug("-> Login Request: begin");
             try
             {
-                WebRequest request = WebRequest.Create("http://www.templateportal.example/WebApi/User/login");
+                WebRequest request = WebRequest.Create("https://www.templateportal.example/WebApi/User/login");
                 String strJsonRequest = getRequestBody(user, password);
                 Utils utils = new Utils();
                 String strBase64 = utils.UrlEncode(strJsonRequest);

@@ -699,7 +699,7 @@ namespace WelbeLio
         {
             string strInfo;
             WebClient http = new WebClient();
-            string url = "http://storage.example/aliyun/word_muban/" + UserTemplateInfo.template_url_selected;
+            string url = "https://storage.example/aliyun/word_muban/" + UserTemplateInfo.template_url_selected;
             strInfo = string.Format("startRemoteTemplateDnloadAndOpen: The Template URL selected is {0}", 
                 url);
             __utils.outputDebug(strInfo);
@@ -742,7 +742,7 @@ namespace WelbeLio
         {
             string strInfo;
             WebClient http = new WebClient();
-            string url = "http://storage.example/aliyun/word_muban/" + UserTemplateInfo.document_url_selected;
+            string url = "https://storage.example/aliyun/word_muban/" + UserTemplateInfo.document_url_selected;
             strInfo = string.Format("startDocumentDnloadAndOpen: The Document URL selected is {0}",
                 url);
             __utils.outputDebug(strInfo);

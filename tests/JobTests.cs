@@ -25,6 +25,7 @@ namespace WelbeLio.Tests
              .Then("txt_password", "zs123456", "btn_login", null);
             h.Click(h.Ribbon.btnLogin);
             Assert.Equal(new[] { "密码错误!" }, h.Messages);
+            Assert.Contains("https://www.templateportal.example/WebApi/User/login", Harness.Asked);
             Assert.Equal("退出", h.Ribbon.btnLogin.Label);
             Assert.Equal("用户: zhangsan", h.Ribbon.labelCurrentUser.Label);
             Assert.Equal("公司: 杭州甲科技有限公司", h.Ribbon.labelCurrentCompanyName.Label);
@@ -90,6 +91,7 @@ namespace WelbeLio.Tests
 
             h.Break(null, null);
             h.OpenPortalTemplate();
+            Assert.Contains("https://storage.example/aliyun/word_muban/seed-license.docx", Harness.Asked);
             Assert.Equal(new[] { "【公司名称】", "【社会信用代码】" }, h.Fields.Select(f => f[0]));
             Assert.Equal("模板: 营业执照信息", h.Ribbon.labelCurrentTemplateName.Label);
             Assert.Equal("添加字段", h.Ribbon.btnTemplateMake.Label);
@@ -176,6 +178,7 @@ namespace WelbeLio.Tests
         {
             h.Login();
             h.ViewDocument();
+            Assert.Contains("https://storage.example/aliyun/word_muban/seed-license.docx", Harness.Asked);
             Assert.Equal(new[] { "杭州甲科技有限公司", "91330100MA27XY0001" }, h.Fields.Select(f => f[2]));
             Assert.Equal("文档: 营业执照信息", h.Ribbon.labelCurrentTemplateName.Label);
             Assert.True(h.Ribbon.btnSaveCompanyData.Enabled);

@@ -1,15 +1,21 @@
 // Stand-in for the template portal's web API and its object storage, which can't be had here.
 // One HTTP server: paths under /WebApi/ are the API (form requestData=<URL-encoded Base64 JSON>, signed);
 // any other path is storage (PUT stores the body, GET returns it or 404). Data lives in memory,
-// seeded from seed.json beside the program.
+// seeded from seed.json beside the program. It is the clients' proxy: an https URL comes as a CONNECT,
+// and its tunnel is served with portal.pfx, a certificate for the portal's and storage's .example hosts
+// that the machine trusts with `cert-sync --user portal.crt`.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -19,6 +25,8 @@ namespace Portal
     {
         private readonly string seedPath;
         private HttpListener listener;
+        private TcpListener front;
+        private X509Certificate2 certificate;
 
         public JObject Data { get; private set; }
         public Dictionary<string, byte[]> Files { get; private set; }
@@ -37,15 +45,70 @@ namespace Portal
 
         public void Start(int port)
         {
+            certificate = new X509Certificate2(Path.Combine(Path.GetDirectoryName(seedPath), "portal.pfx"), "");
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int inner = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
             listener = new HttpListener();
-            listener.Prefixes.Add("http://*:" + port + "/");
+            listener.Prefixes.Add("http://*:" + inner + "/");
             listener.Start();
+            front = new TcpListener(IPAddress.Any, port);
+            front.Start();
             new Thread(Serve) { IsBackground = true }.Start();
+            new Thread(() => Accept(inner)) { IsBackground = true }.Start();
         }
 
         public void Stop()
         {
+            front.Stop();
             listener.Close();
+        }
+
+        private void Accept(int inner)
+        {
+            while (true)
+            {
+                TcpClient client;
+                try { client = front.AcceptTcpClient(); }
+                catch (Exception) { return; }
+                new Thread(() => Relay(client, inner)) { IsBackground = true }.Start();
+            }
+        }
+
+        // Relays a connection to the listener; a CONNECT is answered and its tunnel decrypted first.
+        private void Relay(TcpClient client, int inner)
+        {
+            try
+            {
+                using (client)
+                using (TcpClient server = new TcpClient("127.0.0.1", inner))
+                {
+                    Stream from = client.GetStream();
+                    Stream to = server.GetStream();
+                    List<byte> head = new List<byte>();
+                    while (head.Count < 4 || Encoding.ASCII.GetString(head.Skip(head.Count - 4).ToArray()) != "\r\n\r\n")
+                    {
+                        int b = from.ReadByte();
+                        if (b < 0) return;
+                        head.Add((byte)b);
+                    }
+                    if (Encoding.ASCII.GetString(head.ToArray()).StartsWith("CONNECT "))
+                    {
+                        byte[] established = Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n");
+                        from.Write(established, 0, established.Length);
+                        SslStream tunnel = new SslStream(from);
+                        tunnel.AuthenticateAsServer(certificate);
+                        from = tunnel;
+                    }
+                    else
+                    {
+                        to.Write(head.ToArray(), 0, head.Count);
+                    }
+                    Task.WaitAny(from.CopyToAsync(to), to.CopyToAsync(from));
+                }
+            }
+            catch (Exception) { }
         }
 
         private void Serve()
