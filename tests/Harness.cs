@@ -24,7 +24,7 @@ namespace WelbeLio.Tests
     public class Harness
     {
         public static readonly PortalServer Portal;
-        // the URLs the add-in asked for; a test may send those holding Broken to another gateway
+        // the URLs the add-in asked for; Break sends those holding a part to another gateway
         public static readonly List<string> Asked = new List<string>();
         public static readonly Uri Unreachable = new Uri("http://127.0.0.1:1");
         public static readonly Uri ErrorPage;
