@@ -54,7 +54,6 @@ namespace WelbeLio
                 ht["key"] = "YOUR_APP_KEY";
                 ht["secret"] = "YOUR_APP_SECRET";
 
-                Utils __utils = new Utils();
                 string signature = __utils.CalcSignature(ht);
 
                 ht["sign"] = signature.ToLower();
@@ -73,8 +72,7 @@ namespace WelbeLio
                 WebRequest request = WebRequest.Create("http://www.service-host.example/WebApi/WordField/Index");
                 string strData = getRequestBody();
                 
-                Utils _utils = new Utils();
-                string urlEncodedData = _utils.UrlEncode(strData);
+                string urlEncodedData = __utils.UrlEncode(strData);
 
                 // Request Post URL format.
                 StringBuilder urlParams = new StringBuilder();

@@ -54,7 +54,6 @@ namespace WelbeLio
             ht["key"] = "YOUR_APP_KEY";
             ht["secret"] = "YOUR_APP_SECRET";
 
-            Utils __utils = new Utils();
             string signature = __utils.CalcSignature(ht);
 
             ht["sign"] = signature.ToLower();
@@ -75,8 +74,7 @@ namespace WelbeLio
 
                 string strData = getRequestBody(company_id, fieldNameList, fieldValueList);
 
-                Utils _utils = new Utils();
-                string urlEncodedData = _utils.UrlEncode(strData);
+                string urlEncodedData = __utils.UrlEncode(strData);
 
                 // Preparing to post the data.
                 StringBuilder urlParams = new StringBuilder();

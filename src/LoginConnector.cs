@@ -114,8 +114,7 @@ namespace WelbeLio
             ht["format"] = 2;
             ht["key"] = "YOUR_API_KEY";
             ht["secret"] = "YOUR_API_SECRET";
-            Utils utils = new Utils();
-            String sign = utils.CalcSignature(ht);
+            String sign = __utils.CalcSignature(ht);
             ht["sign"] = sign.ToLower();                        //portal need to convert all lower case to do MD5 sign calculation
             ht.Remove("secret");
 
@@ -134,8 +133,7 @@ namespace WelbeLio
             {
                 WebRequest request = WebRequest.Create("https://www.templateportal.example/WebApi/User/login");
                 String strJsonRequest = getRequestBody(user, password);
-                Utils utils = new Utils();
-                String strBase64 = utils.UrlEncode(strJsonRequest);
+                String strBase64 = __utils.UrlEncode(strJsonRequest);
                 StringBuilder strPost = new StringBuilder();
                 strPost.Append("requestData=");                 // First key: requestData
                 strPost.Append(strBase64);                               // Append as second value: strBase64(json)

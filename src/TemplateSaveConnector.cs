@@ -59,8 +59,7 @@ namespace WelbeLio
             ht["format"] = 2;
             ht["key"] = "YOUR_API_KEY";
             ht["secret"] = "YOUR_API_SECRET";
-            Utils utils = new Utils();
-            String sign = utils.CalcSignature(ht);
+            String sign = __utils.CalcSignature(ht);
             ht["sign"] = sign.ToLower();                        //portal need to convert all lower case to do MD5 sign calculation
             ht.Remove("secret");
 
@@ -111,8 +110,7 @@ namespace WelbeLio
                     message = string.Format("TemplateSaveConnector-> UploadLocalTemplate: The current company id, {0}", company_id);
                     __utils.outputDebug(message);
                     String strJsonRequest = getRequestBody(templateName, template_url, create_type, create_user_id, company_id);
-                    Utils utils = new Utils();
-                    String strBase64 = utils.UrlEncode(strJsonRequest);
+                    String strBase64 = __utils.UrlEncode(strJsonRequest);
                     StringBuilder strPost = new StringBuilder();
                     strPost.Append("requestData=");                 // First key: requestData
                     strPost.Append(strBase64);                               // Append as second value: strBase64(json)
