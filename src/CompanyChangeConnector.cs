@@ -69,18 +69,18 @@ namespace WelbeLio
         private void setCurrentCompany(ResponseObject response)
         {
             __utils.outputDebug("<- ChangeCompany Response: setCurrentCompany()");
-            CompanyChangeConnector.Company temp_company = response.data.company;
+            Company company = response.data.company;
             
-            CurrentUserCompanySelection.company_id_selected = temp_company.company_id ;
-            CurrentUserCompanySelection.company_name_selected = temp_company.name ;
-            CurrentUserCompanySelection.user_id_selected = temp_company.create_user_id;
+            CurrentUserCompanySelection.company_id_selected = company.company_id ;
+            CurrentUserCompanySelection.company_name_selected = company.name ;
+            CurrentUserCompanySelection.user_id_selected = company.create_user_id;
 
             String str;
-            str = String.Format("<- ChangeCompany Response: The current selected company id is {0}", temp_company.company_id);
+            str = String.Format("<- ChangeCompany Response: The current selected company id is {0}", company.company_id);
             __utils.outputDebug(str);
-            str = String.Format("<- ChangeCompany Response: The current selected company name is {0}", temp_company.name);
+            str = String.Format("<- ChangeCompany Response: The current selected company name is {0}", company.name);
             __utils.outputDebug(str);
-            str = String.Format("<- ChangeCompany Response: The current selected company create_user_id is {0}", temp_company.create_user_id);
+            str = String.Format("<- ChangeCompany Response: The current selected company create_user_id is {0}", company.create_user_id);
             __utils.outputDebug(str);
         }
 
@@ -89,12 +89,12 @@ namespace WelbeLio
         // 这个跟加密算法有关
         private string getRequestBody(string user, int company_id)
         {
-            Hashtable requestData_email = new Hashtable ();
+            Hashtable requestData = new Hashtable ();
 
-            requestData_email["user_id"]= user;
-            requestData_email["company_id"] = company_id ;
+            requestData["user_id"]= user;
+            requestData["company_id"] = company_id ;
 
-            ht["requestData"] = requestData_email;
+            ht["requestData"] = requestData;
 
             string str = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); 
             ht["ts"] = str;
@@ -152,9 +152,9 @@ namespace WelbeLio
                 String responseContent = new StreamReader(response.GetResponseStream()).ReadToEnd();
                 response.Close();
 
-                ResponseObject myDeserializedClass = JsonConvert.DeserializeObject<ResponseObject>(responseContent);
-                getCurrentCompanyPermission(myDeserializedClass);
-                setCurrentCompany(myDeserializedClass);
+                ResponseObject responseObject = JsonConvert.DeserializeObject<ResponseObject>(responseContent);
+                getCurrentCompanyPermission(responseObject);
+                setCurrentCompany(responseObject);
 
                 __utils.outputDebug("-> ChangeCompany Request: end");
                 return true;

@@ -100,22 +100,22 @@ namespace WelbeLio
                 response.Close();
 
                 // Parse the response
-                ResponseObject myDeserializedClass = JsonConvert.DeserializeObject<ResponseObject>(responseContent);
+                ResponseObject responseObject = JsonConvert.DeserializeObject<ResponseObject>(responseContent);
                 fieldTitleList.Clear();
                 fieldNameList.Clear();
                 fieldDisplayNameList.Clear();
-                foreach (List list in myDeserializedClass.data.list)
+                foreach (List field in responseObject.data.list)
                 {
-                    fieldTitleList.Add(list.field_title);
-                    fieldNameList.Add(list.field_name);
-                    fieldDisplayNameList.Add(list.display_name);
+                    fieldTitleList.Add(field.field_title);
+                    fieldNameList.Add(field.field_name);
+                    fieldDisplayNameList.Add(field.display_name);
                     
                     string str;
-                    str = String.Format("<- QueryFieldsInfo Response: The current field title is {0}", list.field_title);
+                    str = String.Format("<- QueryFieldsInfo Response: The current field title is {0}", field.field_title);
                     __utils.outputDebug(str);
-                    str = String.Format("<- QueryFieldsInfo Response: The current field name is {0}", list.field_name);
+                    str = String.Format("<- QueryFieldsInfo Response: The current field name is {0}", field.field_name);
                     __utils.outputDebug(str);
-                    str = String.Format("<- QueryFieldsInfo Response: The current display name is {0}", list.display_name);
+                    str = String.Format("<- QueryFieldsInfo Response: The current display name is {0}", field.display_name);
                     __utils.outputDebug(str);
                 }
 

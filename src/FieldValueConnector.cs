@@ -97,13 +97,13 @@ namespace WelbeLio
                 String responseContent = new StreamReader(response.GetResponseStream()).ReadToEnd();
                 response.Close();
 
-                RootObject responseObjects = JsonConvert.DeserializeObject<RootObject>(responseContent);
+                RootObject responseObject = JsonConvert.DeserializeObject<RootObject>(responseContent);
 
-                int fieldSize = responseObjects.data.Count;
+                int fieldSize = responseObject.data.Count;
 
                 List<string> fieldValueList = new List<string>(fieldSize);
 
-                foreach (Datum data in responseObjects.data)
+                foreach (Datum data in responseObject.data)
                 {
                     string tmpFieldValue;
                     if (data == null)

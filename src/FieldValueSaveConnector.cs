@@ -103,9 +103,9 @@ namespace WelbeLio
                 String responseContent = new StreamReader(response.GetResponseStream()).ReadToEnd();
                 response.Close();
 
-                RootObject responseObjects = JsonConvert.DeserializeObject<RootObject>(responseContent);
+                RootObject responseObject = JsonConvert.DeserializeObject<RootObject>(responseContent);
                 __utils.outputDebug("-> SaveFieldValues Request: end");
-                return (responseObjects.status == 1);
+                return (responseObject.status == 1);
             }
             catch (Exception ex)
             {

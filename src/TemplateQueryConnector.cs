@@ -80,14 +80,14 @@ namespace WelbeLio
         {
              int currentTemplateCount = response.data.count;
              UserTemplateInfo.templates= new List<UserTemplateField>(currentTemplateCount);
-             foreach (var com in response.data.list)
+             foreach (var item in response.data.list)
              {
                  UserTemplateField usrTemplate= new UserTemplateField();
-                 usrTemplate.template_name= com.muban_name;
-                 usrTemplate.template_url= com.muban_url;
-                 String msg = string.Format("<- Template Query Response: The current template_name is {0}", com.muban_name);
+                 usrTemplate.template_name= item.muban_name;
+                 usrTemplate.template_url= item.muban_url;
+                 String msg = string.Format("<- Template Query Response: The current template_name is {0}", item.muban_name);
                  __utils.outputDebug(msg);
-                 msg = string.Format("<- Template Query Response: The current template_url is {0}", com.muban_url);
+                 msg = string.Format("<- Template Query Response: The current template_url is {0}", item.muban_url);
                  __utils.outputDebug(msg);
                  UserTemplateInfo.templates.Add(usrTemplate);
              }
@@ -131,9 +131,9 @@ namespace WelbeLio
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
                 // Get the stream containing content returned by the server.  
-                Stream dataStream_1 = response.GetResponseStream();
+                Stream responseStream = response.GetResponseStream();
                 // Open the stream using a StreamReader for easy access.  
-                StreamReader reader = new StreamReader(dataStream_1);
+                StreamReader reader = new StreamReader(responseStream);
                 // Read the content.  
                 responseFromServer = reader.ReadToEnd();
                 response.Close();

@@ -44,7 +44,7 @@ namespace WelbeLio
             ht.Remove("secret");
             string requestBodyJson = serializer.Serialize(ht);
 
-            Object obj = serializer.Deserialize(requestBodyJson);
+            serializer.Deserialize(requestBodyJson);
                         
             return requestBodyJson;
         }
@@ -128,11 +128,11 @@ namespace WelbeLio
                 String responseContent = new StreamReader(response.GetResponseStream()).ReadToEnd();
                 response.Close();
 
-                RootObject responseObjects = JsonConvert.DeserializeObject<RootObject>(responseContent);
+                RootObject responseObject = JsonConvert.DeserializeObject<RootObject>(responseContent);
 
                 __utils.outputDebug("-> ReplaceRemoteTemplate Request: end");
                 
-                return (responseObjects.status==1);
+                return (responseObject.status==1);
             }
             catch (Exception ex)
             {

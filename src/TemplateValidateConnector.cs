@@ -75,7 +75,7 @@ namespace WelbeLio
                         {
                             try
                             {
-                                template_url = String.Concat(bucketName, ".", "oss-cn-hangzhou.aliyuncs.com", "/", key_to_upload);
+                                template_url = String.Concat(bucketName, ".", endpoint, "/", key_to_upload);
                                 client.PutObject(bucketName, key_to_upload, fileToUpload);
                             }
                             catch (Exception ex)
@@ -115,9 +115,9 @@ namespace WelbeLio
                     // Get the response.  
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                     // Get the stream containing content returned by the server.  
-                    Stream dataStream_1 = response.GetResponseStream();
+                    Stream responseStream = response.GetResponseStream();
                     // Open the stream using a StreamReader for easy access.  
-                    StreamReader reader = new StreamReader(dataStream_1);
+                    StreamReader reader = new StreamReader(responseStream);
                     // Read the content.  
                     string responseFromServer = reader.ReadToEnd();
                     response.Close();
