@@ -404,8 +404,7 @@ namespace WelbeLio
                 doc = Globals.ThisAddIn.Application.ActiveDocument;
                 doc.Save();
                 object objMissing = System.Type.Missing;
-                Microsoft.Office.Interop.Word.Document curDocTemp = doc;
-                curDocTemp.Close(ref objMissing, ref objMissing, ref objMissing);
+                doc.Close(ref objMissing, ref objMissing, ref objMissing);
             }
 
             FormNewTemplateName f = new FormNewTemplateName();
@@ -494,8 +493,7 @@ namespace WelbeLio
 
                     __utils.outputDebug("OpenRemoteTemplateUploadHandler: to CLOSE current Active Document");
                     object objMissing = System.Type.Missing;
-                    Microsoft.Office.Interop.Word.Document curDocTemp = doc;
-                    curDocTemp.Close(ref objMissing, ref objMissing, ref objMissing);
+                    doc.Close(ref objMissing, ref objMissing, ref objMissing);
                 }
             }
             catch (System.Exception)
@@ -611,9 +609,8 @@ namespace WelbeLio
             //third, close the document, and delete this file
             string strFilePath = doc.FullName;
             object objMissing = System.Type.Missing;
-            Microsoft.Office.Interop.Word.Document curDocTemp = doc;
             __utils.outputDebug("btnSaveCompanyData_Click: to CLOSE current Active Document");
-            curDocTemp.Close(ref objMissing, ref objMissing, ref objMissing);
+            doc.Close(ref objMissing, ref objMissing, ref objMissing);
             System.IO.File.Delete(strFilePath);
 
             //four, release current used template/doc and file 
@@ -726,7 +723,6 @@ namespace WelbeLio
 
                 try // 将文件保存到指定的路径
                 {
-                    System.Net.WebRequest webRequest = System.Net.WebRequest.Create(url);
                     http.DownloadFile(url, path);
                     openRemoteTemplate();
                     this.btnTemplateMake.Label = "添加字段";
@@ -770,7 +766,6 @@ namespace WelbeLio
 
                 try // 将文件保存到指定的路径
                 {
-                    System.Net.WebRequest webRequest = System.Net.WebRequest.Create(url);
                     http.DownloadFile(url, path);
                     openRemoteDocument();
 
@@ -795,11 +790,11 @@ namespace WelbeLio
                         }
 
                         Microsoft.Office.Interop.Word.Document doc = Globals.ThisAddIn.Application.ActiveDocument;
-                        int iBookMarkCnt = doc.ContentControls.Count;
-                        strInfo = string.Format("startDocumentDnloadAndOpen: The current Document contentControls Count is {0}", iBookMarkCnt);
+                        int iContentControlCnt = doc.ContentControls.Count;
+                        strInfo = string.Format("startDocumentDnloadAndOpen: The current Document contentControls Count is {0}", iContentControlCnt);
                         __utils.outputDebug(strInfo);
 
-                        if (iBookMarkCnt > 0)
+                        if (iContentControlCnt > 0)
                         {
                             foreach (Microsoft.Office.Interop.Word.ContentControl control in doc.ContentControls)
                             {
@@ -888,12 +883,12 @@ namespace WelbeLio
             return "";
         }
 
-        private void setCurCompanyFieldValueByFieldDisplayName(string strTitle, string strNewFieldValue,
-            List<string> fieldTitleList, List<string> fieldValueList)
+        private void setCurCompanyFieldValueByFieldDisplayName(string strDisplayName, string strNewFieldValue,
+            List<string> fieldDisplayNameList, List<string> fieldValueList)
         {
-            for (int i = 0; i < fieldTitleList.Count; ++i)
+            for (int i = 0; i < fieldDisplayNameList.Count; ++i)
             {
-                if (fieldTitleList[i] == strTitle)
+                if (fieldDisplayNameList[i] == strDisplayName)
                 {
                     fieldValueList[i] = strNewFieldValue;
                     return;
@@ -907,10 +902,9 @@ namespace WelbeLio
             string strFilePath = curLocalFilePathOfRemoteTemplate;
             if (strFilePath != "")
             {
-                string path = strFilePath;
                 try
                 {
-                    object objFilePath = path;
+                    object objFilePath = strFilePath;
                     object objMissing = System.Type.Missing;
 
                     documents.Open(ref objFilePath, ref objMissing, ref objMissing, ref objMissing,
@@ -931,10 +925,9 @@ namespace WelbeLio
             string strFilePath = curLocalFilePathOfRemoteDocument;
             if (strFilePath != "")
             {
-                string path = strFilePath;
                 try
                 {
-                    object objFilePath = path;
+                    object objFilePath = strFilePath;
                     object objMissing = System.Type.Missing;
 
                     documents.Open(ref objFilePath, ref objMissing, ref objMissing, ref objMissing,
@@ -965,10 +958,9 @@ namespace WelbeLio
             string strFilePath = curLocalFilePathOfLocalTemplate;
             if (strFilePath != "")
             {
-                string path = strFilePath;
                 try
                 {
-                    object objFilePath = path;
+                    object objFilePath = strFilePath;
                     object objMissing = System.Type.Missing;
 
                     documents.Open(ref objFilePath, ref objMissing, ref objMissing, ref objMissing,
@@ -1081,8 +1073,7 @@ namespace WelbeLio
                     Microsoft.Office.Interop.Word.Document doc = Globals.ThisAddIn.Application.ActiveDocument;                 
                     __utils.outputDebug("newLocalTemplateHandler: To CLOSE the current Active Document!");
                     object objMissing = System.Type.Missing;
-                    Microsoft.Office.Interop.Word.Document curDocTemp = doc;
-                    curDocTemp.Close(ref objMissing, ref objMissing, ref objMissing);
+                    doc.Close(ref objMissing, ref objMissing, ref objMissing);
                 }
             }
             catch (System.Exception)
@@ -1188,7 +1179,7 @@ namespace WelbeLio
                 else if (dlgRslt == DialogResult.No)
                 {
                     //关闭
-                    bool bDelete = (currentTypeTemplateToMake == "OPEN_LOCAL_TEMPLATE" ? false : true);
+                    bool bDelete = currentTypeTemplateToMake != "OPEN_LOCAL_TEMPLATE";
                     closeCurrentDocumentWithoutSave(bDelete);
 
                     //reset the template relatives
