@@ -36,9 +36,9 @@ namespace WelbeLio
                 string currValue = fieldValueList[i];
                 if (currValue != "")
                 {
-                    Hashtable ht = new Hashtable();
-                    ht[fieldNameList[i]] = fieldValueList[i];
-                    arrayList_fieldValue.Add(ht);
+                    Hashtable fieldValue = new Hashtable();
+                    fieldValue[fieldNameList[i]] = fieldValueList[i];
+                    arrayList_fieldValue.Add(fieldValue);
                 }
             }
 
