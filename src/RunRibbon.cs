@@ -1115,7 +1115,6 @@ namespace WelbeLio
                     //保存失败, 文档保持打开
                     return false;
                 }
-                curLocalFilePathOfRemoteDocument = "";
             }
             else if (dlgRslt == DialogResult.No)
             {
