@@ -203,6 +203,15 @@ namespace WelbeLio.Tests
             Click(Ribbon.btnTemplateMake);
         }
 
+        public string OpenLocalTemplate()
+        {
+            string path = Path.GetFullPath("本地.docx");
+            File.WriteAllText(path, "【公司名称】\tgsmc\t\n");
+            Then("rdo_open_local", null, "btn_confirm", null).Then("txt_path", path, "btn_confirm", null);
+            Click(Ribbon.btnTemplateMake);
+            return path;
+        }
+
         public void OpenPortalTemplate()
         {
             Then("rdo_open_remote", null, "btn_confirm", null).Then("lst_template", "营业执照信息", "btn_confirm", null);

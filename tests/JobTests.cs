@@ -70,11 +70,8 @@ namespace WelbeLio.Tests
         [Fact]
         public void J06_OpenLocalTemplate() => Harness.Run(h =>
         {
-            string path = Path.GetFullPath("本地.docx");
-            File.WriteAllText(path, "【公司名称】\tgsmc\t\n");
             h.Login();
-            h.Then("rdo_open_local", null, "btn_confirm", null).Then("txt_path", path, "btn_confirm", null);
-            h.Click(h.Ribbon.btnTemplateMake);
+            string path = h.OpenLocalTemplate();
             Assert.Equal(path, h.Doc.FullName);
             Assert.Equal("【公司名称】", h.Fields.Single()[0]);
             Assert.Equal("模板: 本地.docx", h.Ribbon.labelCurrentTemplateName.Label);
@@ -135,11 +132,8 @@ namespace WelbeLio.Tests
         [Fact]
         public void J10_UploadOpenedLocalTemplate() => Harness.Run(h =>
         {
-            string path = Path.GetFullPath("本地.docx");
-            File.WriteAllText(path, "【公司名称】\tgsmc\t\n");
             h.Login();
-            h.Then("rdo_open_local", null, "btn_confirm", null).Then("txt_path", path, "btn_confirm", null);
-            h.Click(h.Ribbon.btnTemplateMake);
+            string path = h.OpenLocalTemplate();
             h.AddField("【法定代表人】");
             h.Then("txt_name", "本地模板", "btn_confirm", null);
             h.Click(h.Ribbon.btnTemplateUpload);
